@@ -1018,7 +1018,7 @@ public class GameManager : MonoBehaviour
 
 
 
-            Social.ReportScore(100, "YOUR_LEADERBOARD_ID", (bool success) =>
+            Social.ReportScore(100, "LEADERBOARD_ID_PLACEHOLDER", (bool success) =>
             {
 
                 if (success)

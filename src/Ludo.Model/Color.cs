@@ -1,0 +1,10 @@
+namespace Ludo
+{
+    public enum Color
+    {
+        Green,
+        Red,
+        Yellow,
+        Blue,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ludo
+{
+    public enum GameStatus
+    {
+        Init,
+        InProgress,
+        Complete,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ludo
+{
+    public enum MoveStatus
+    {
+        Stay,
+        Move,
+        Capture,
+    }
+}

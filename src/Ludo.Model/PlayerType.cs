@@ -1,0 +1,8 @@
+namespace Ludo
+{
+    public enum PlayerType
+    {
+        Human,
+        Computer,
+    }
+}

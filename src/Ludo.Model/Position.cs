@@ -1,0 +1,10 @@
+namespace Ludo
+{
+    public enum Position
+    {
+        Pos1,
+        Pos2,
+        Pos3,
+        Pos4,
+    }
+}
