@@ -9,7 +9,7 @@ using Xunit;
 public class BoardTests
 {
     // Fixes the dice so that the next throw is the value asked for.
-    public static void FixDice(int value)
+    internal static void FixDice(int value)
     {
         int seed = 0;
         do
