@@ -49,6 +49,7 @@ public class BoardTests
     public void PawnLeavesBaseOnlyOnASixOntoItsStartCellWithAnotherRoll()
     {
         var board = NewBoard(1);
+        Assert.True(board.CanStart());
         Assert.Equal(3, Throw(board, 3));
         Assert.Empty(board.PawnsWithValidMoves());
         Assert.Equal(Color.Yellow.ToString(), board.CurrentTurnPlayer().Name);
@@ -94,7 +95,10 @@ public class BoardTests
         var board = NewBoard(1);
         var pawn = PawnOf(board, Color.Green, 0);
         pawn.Cell = 48;
+        PawnOf(board, Color.Green, 1).Cell = 52;
         Throw(board, 6);
+        Assert.Equal(MoveStatus.Stay, board.Move("Pawn1").Status);
+        PawnOf(board, Color.Green, 1).Cell = -1;
         board.Move("Pawn0");
         Assert.Equal(55, pawn.Cell);
 
@@ -169,6 +173,7 @@ public class BoardTests
         pawns[2].Cell = 54;
         pawns[3].Cell = 18;
         PawnOf(board, Color.Yellow, 0).Cell = 5;
+        PawnOf(board, Color.Yellow, 1).Cell = 21;
         Throw(board, 3);
         var movable = board.PawnsWithValidMoves();
         Assert.Equal(new[] { pawns[0] }, board.CanCapturePawns(movable));
@@ -176,6 +181,10 @@ public class BoardTests
         Assert.Equal(new[] { pawns[2] }, board.CanExitHome(movable));
         Assert.Equal(new[] { pawns[3] }, board.CanEnterSafePosition(movable));
         Assert.Null(board.CanEnterSafePosition(new List<Pawn>()));
+
+        board.Move(pawns[3].Id);
+        Throw(board, 6);
+        Assert.Equal(new[] { PawnOf(board, Color.Yellow, 2), PawnOf(board, Color.Yellow, 3) }, board.CanEnterSafePosition(board.PawnsWithValidMoves()));
     }
 
     [Fact]

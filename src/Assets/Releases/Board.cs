@@ -160,11 +160,18 @@ namespace Ludo
         public int SimulateNextPosition(Pawn pawn, PositionData posdata)
         {
             int nextpos = pawn.Cell;
-            if (nextpos + DiceThrow > posdata.Exit && nextpos <= posdata.Exit)
+            if (nextpos == -1)
+            {
+                if (DiceThrow == 6)
+                {
+                    nextpos = posdata.Start;
+                }
+            }
+            else if (nextpos + DiceThrow > posdata.Exit && nextpos <= posdata.Exit)
             {
                 nextpos = posdata.HomeStart + nextpos + DiceThrow - posdata.Exit - 1;
             }
-            else if (nextpos > posdata.HomeStart && nextpos < posdata.HomeExit)
+            else if (nextpos >= posdata.HomeStart && nextpos < posdata.HomeExit)
             {
                 if (nextpos + DiceThrow <= posdata.HomeExit)
                 {
@@ -246,7 +253,7 @@ namespace Ludo
             foreach (var pawn in pawnsToCheck)
             {
                 var nextPos = SimulateNextPosition(pawn, posdata);
-                if (nextPos != -1)
+                if (nextPos != -1 && !safezones.Contains(nextPos))
                 {
                     if (pawns.Exists(el =>
                     {
@@ -287,7 +294,7 @@ namespace Ludo
 
         public bool CanStart()
         {
-            return Players.Count > 2;
+            return Players.Count > 1;
         }
 
         public void Start()
@@ -388,7 +395,7 @@ namespace Ludo
                 stepsMoved = true;
                 allowAnotherDice = true;
             }
-            else if (pawn.Cell > posdata.HomeStart && pawn.Cell < posdata.HomeExit)
+            else if (pawn.Cell >= posdata.HomeStart && pawn.Cell < posdata.HomeExit)
             {
                 if (pawn.Cell + DiceThrow <= posdata.HomeExit)
                 {
