@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The rules that the game's jobs rest on, through Board as GameManager drives it.
+// The rules of the game, through Board as GameManager drives it.
 public class BoardTests
 {
     // Fixes the dice so that the next throw is the value asked for.

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs G1 to G9 of the game screen, from the host's scene.
+// The game screen, from the host's scene.
 public class GameScreenTests : SceneTests
 {
     private static bool[] ActivePawns()
@@ -16,7 +16,7 @@ public class GameScreenTests : SceneTests
     }
 
     [Fact]
-    public void G1_GameAgainstTwoComputersShowsThreePlayersWithPawnsAtBase()
+    public void GameAgainstTwoComputersShowsThreePlayersWithPawnsAtBase()
     {
         StartVsComputer(3);
         Assert.Equal(new[] { true, true, true, false }, ActiveNames());
@@ -28,7 +28,7 @@ public class GameScreenTests : SceneTests
     }
 
     [Fact]
-    public void G2_LocalGameForThreePeople()
+    public void LocalGameForThreePeople()
     {
         StartLocal(3);
         Assert.Equal(new[] { true, true, true, false }, ActiveNames());
@@ -37,7 +37,7 @@ public class GameScreenTests : SceneTests
     }
 
     [Fact]
-    public void G3_RollPassesTheTurnMarksMovablePawnsOrMovesTheOnlyOne()
+    public void RollPassesTheTurnMarksMovablePawnsOrMovesTheOnlyOne()
     {
         StartLocal(2);
         Roll(3);
@@ -55,7 +55,7 @@ public class GameScreenTests : SceneTests
     }
 
     [Fact]
-    public void G4_PawnsOfThePlayerInTurnLeaveOnASixAndShareACellSideBySide()
+    public void PawnsOfThePlayerInTurnLeaveOnASixAndShareACellSideBySide()
     {
         StartLocal(2);
         Roll(6);
@@ -72,7 +72,7 @@ public class GameScreenTests : SceneTests
     }
 
     [Fact]
-    public void G5_LandingOnAPawnOutsideTheSafeCellsSendsItToItsBase()
+    public void LandingOnAPawnOutsideTheSafeCellsSendsItToItsBase()
     {
         StartLocal(2);
         foreach (int value in new[] { 6, 6, 6, 6, 6 })
@@ -92,7 +92,7 @@ public class GameScreenTests : SceneTests
     }
 
     [Fact]
-    public void G6_ComputerPlaysItsTurnByItself()
+    public void ComputerPlaysItsTurnByItself()
     {
         StartVsComputer(2);
         BoardTests.FixDice(3);
@@ -107,7 +107,7 @@ public class GameScreenTests : SceneTests
     }
 
     [Fact]
-    public void G7_GameAgainstTheComputerIsPlayedToItsEnd()
+    public void GameAgainstTheComputerIsPlayedToItsEnd()
     {
         UnityEngine.Random.InitState(7);
         StartVsComputer(2);
@@ -131,7 +131,7 @@ public class GameScreenTests : SceneTests
     }
 
     [Fact]
-    public void G8_PlayAgainKeepsTheNumberOfPlayersAndMainMenuTakesTheNewChoice()
+    public void PlayAgainKeepsTheNumberOfPlayersAndMainMenuTakesTheNewChoice()
     {
         StartVsComputer(2);
         Run("click GameManager PlayAgainORMainMenu true");
@@ -146,7 +146,7 @@ public class GameScreenTests : SceneTests
     }
 
     [Fact]
-    public void G9_TypedNamesGoToThePlayersLabelsAndPlayerOnesIsKept()
+    public void TypedNamesGoToThePlayersLabelsAndPlayerOnesIsKept()
     {
         Run("click GameManager Onprofilecontinue 2", "click NameInput text Ann", "click GameManager OnTextclick",
             "click GameManager Onprofilecontinue 1", "click NameInput text Bob", "click GameManager OnTextclick");

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs M1 to M9 of the menus, from the host's scene.
+// The menus, from the host's scene.
 public class MenuTests : SceneTests
 {
     private static string State(string name)
@@ -15,7 +15,7 @@ public class MenuTests : SceneTests
     }
 
     [Fact]
-    public void M1_FirstStartShowsLoginAndAGameLeftForTheMenuOrRestartedComesBackThere()
+    public void FirstStartShowsLoginAndAGameLeftForTheMenuOrRestartedComesBackThere()
     {
         Assert.True(Active("LoginPanel"));
         Assert.False(Active("MainMenuPanel") || Active("TopHud") || Active("GamePlayPanel"));
@@ -34,7 +34,7 @@ public class MenuTests : SceneTests
     }
 
     [Fact]
-    public void M2_GuestLoginAddsCoinsAndIsRememberedAtTheNextStart()
+    public void GuestLoginAddsCoinsAndIsRememberedAtTheNextStart()
     {
         GuestLogin();
         Assert.Equal("500", Find("HUDCoins").GetComponent<UnityEngine.UI.Text>().text);
@@ -47,7 +47,7 @@ public class MenuTests : SceneTests
     }
 
     [Fact]
-    public void M3_FacebookLoginOpensTheMainMenuAndLogsInAgainAtTheNextStart()
+    public void FacebookLoginOpensTheMainMenuAndLogsInAgainAtTheNextStart()
     {
         Run("click FBLogin HandleFBLogin");
         Assert.True(Active("MainMenuPanel") && Active("TopHud"));
@@ -60,7 +60,7 @@ public class MenuTests : SceneTests
     }
 
     [Fact]
-    public void M4_BackKeyAsksToGoToTheMenuInAGameAndToQuitElsewhere()
+    public void BackKeyAsksToGoToTheMenuInAGameAndToQuitElsewhere()
     {
         StartVsComputer(2);
         Run("click TopHudGP SetActive true", "key Escape");
@@ -82,7 +82,7 @@ public class MenuTests : SceneTests
     }
 
     [Fact]
-    public void M5_SpinWheelNeedsMoreThan249CoinsAndMenusSlide()
+    public void SpinWheelNeedsMoreThan249CoinsAndMenusSlide()
     {
         Run("click MenuManager HandleSpinBtn");
         Assert.Equal("NoCoins", State("UISystem"));
@@ -100,7 +100,7 @@ public class MenuTests : SceneTests
     }
 
     [Fact]
-    public void M6_ProfileAndSettingsPanels()
+    public void ProfileAndSettingsPanels()
     {
         GuestLogin();
         Run("click MenuManager ProfilePanelOpen 1");
@@ -116,7 +116,7 @@ public class MenuTests : SceneTests
     }
 
     [Fact]
-    public void M7_ChosenPictureGoesOnAllOfThatPlayersImages()
+    public void ChosenPictureGoesOnAllOfThatPlayersImages()
     {
         Run("click MenuManager onprofilecontinue 3");
         Assert.Equal("avatar3", Find("profileDp").GetComponent<UnityEngine.UI.Image>().sprite.name);
@@ -127,14 +127,14 @@ public class MenuTests : SceneTests
     }
 
     [Fact]
-    public void M8_LeaderboardIsShownOnceSignedIn()
+    public void LeaderboardIsShownOnceSignedIn()
     {
         Run("click MenuManager showleaderboard");
         Assert.Contains("Leaderboard LEADERBOARD_ID_PLACEHOLDER", Printed.ToString());
     }
 
     [Fact]
-    public void M9_MoreGamesOpensTheStorePage()
+    public void MoreGamesOpensTheStorePage()
     {
         Run("click MenuManager LinkUrl");
         Assert.Contains("Opened URL: https://play.google.com/store/search?q=examplepublisher&hl=en", Printed.ToString());
