@@ -534,9 +534,9 @@ public class GameManager : MonoBehaviour
 
 
 
-    public void PlayAgainORMainMenu( bool T)
+    public void PlayAgainORMainMenu( bool playAgain)
     {
-        Restart = T;
+        Restart = playAgain;
         MenuManager.instance.LoginPanel.SetActive(false);
         MenuManager.instance.GamePlayPanel.SetActive(false);
         MenuManager.instance.TopHudGP.SetActive(false);
@@ -1090,9 +1090,9 @@ public class GameManager : MonoBehaviour
         }
         foreach (var pawn in board.PawnsWithValidMoves())
         {
-            int gameObjectPawn = GetPawnGOIndex(pawn);
-            Pawns[gameObjectPawn].GetComponent<Button>().interactable = true;
-            Pawns[gameObjectPawn].GetComponent<Image>().raycastTarget = true;
+            int pawnGOIndex = GetPawnGOIndex(pawn);
+            Pawns[pawnGOIndex].GetComponent<Button>().interactable = true;
+            Pawns[pawnGOIndex].GetComponent<Image>().raycastTarget = true;
         }
     }
 
@@ -1100,11 +1100,11 @@ public class GameManager : MonoBehaviour
     {
         foreach (var pawn in board.PawnsWithValidMoves())
         {
-            int playerPawns = GetPawnGOIndex(pawn);
+            int pawnGOIndex = GetPawnGOIndex(pawn);
 
-            Circle[playerPawns].SetActive(true);
-            Circle[playerPawns].GetComponent<Animator>().Play(movability, 0);
-            PawnScaleAnim[playerPawns].GetComponent<Animator>().Play(animationstate, 0);
+            Circle[pawnGOIndex].SetActive(true);
+            Circle[pawnGOIndex].GetComponent<Animator>().Play(movability, 0);
+            PawnScaleAnim[pawnGOIndex].GetComponent<Animator>().Play(animationstate, 0);
 
         }
         yield return 0;

@@ -268,25 +268,25 @@ public class MenuManager : MonoBehaviour
     }
 
 
-    public void HandleNoOfPlayers(int K)
+    public void HandleNoOfPlayers(int noOfPlayers)
     {
         if (playerselectionpanel.activeInHierarchy)
         {
-            if (K == 2)
+            if (noOfPlayers == 2)
             {
                 Selection_Panel_vertical_group.transform.GetChild(0).gameObject.SetActive(true);
                 Selection_Panel_vertical_group.transform.GetChild(1).gameObject.SetActive(false);
                 Selection_Panel_vertical_group.transform.GetChild(2).gameObject.SetActive(true);
                 Selection_Panel_vertical_group.transform.GetChild(3).gameObject.SetActive(false);
             }
-            else if (K == 3)
+            else if (noOfPlayers == 3)
             {
                 Selection_Panel_vertical_group.transform.GetChild(0).gameObject.SetActive(true);
                 Selection_Panel_vertical_group.transform.GetChild(1).gameObject.SetActive(true);
                 Selection_Panel_vertical_group.transform.GetChild(2).gameObject.SetActive(true);
                 Selection_Panel_vertical_group.transform.GetChild(3).gameObject.SetActive(false);
             }
-            else if (K == 4)
+            else if (noOfPlayers == 4)
             {
                 Selection_Panel_vertical_group.transform.GetChild(0).gameObject.SetActive(true);
                 Selection_Panel_vertical_group.transform.GetChild(1).gameObject.SetActive(true);
@@ -295,7 +295,7 @@ public class MenuManager : MonoBehaviour
             }
             for (int i = 0; i < Selection_Panel_Horizontal_group.transform.childCount; i++)
             {
-                if (Selection_Panel_Horizontal_group.transform.GetChild(i).name.Contains(K.ToString()))
+                if (Selection_Panel_Horizontal_group.transform.GetChild(i).name.Contains(noOfPlayers.ToString()))
                 {
                     Selection_Panel_Horizontal_group.transform.GetChild(i).transform.GetChild(1).gameObject.SetActive(true);
                 }
@@ -307,13 +307,13 @@ public class MenuManager : MonoBehaviour
         }
     }
 
-    public void HandleNoOfComp(int K)
+    public void HandleNoOfComp(int noOfPlayers)
     {
         if (UserVScompPanel.activeInHierarchy)
         {
             for (int i = 0; i < Selection_Panel_vertical_group2.transform.childCount; i++)
             {
-                if (i < K)
+                if (i < noOfPlayers)
                 {
                     Selection_Panel_vertical_group2.transform.GetChild(i).gameObject.SetActive(true);
                 }
@@ -324,7 +324,7 @@ public class MenuManager : MonoBehaviour
             }
             for (int i = 0; i < Selection_Panel_Horizontal_group2.transform.childCount; i++)
             {
-                if (Selection_Panel_Horizontal_group2.transform.GetChild(i).name.Contains(K.ToString()))
+                if (Selection_Panel_Horizontal_group2.transform.GetChild(i).name.Contains(noOfPlayers.ToString()))
                 {
                     Selection_Panel_Horizontal_group2.transform.GetChild(i).transform.GetChild(1).gameObject.SetActive(true);
                 }
